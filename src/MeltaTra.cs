@@ -119,8 +119,14 @@ namespace GarbeRio
             now = now.Replace(":", "-");
             var path = Application.persistentDataPath + "/" + now + ".txt";
             var writer = new StreamWriter(path);
-            writer.Write(input.ToString());
-            writer.Close();
+            try
+            {
+                writer.Write(input.ToString());
+            }
+            finally
+            {
+                writer.Close();
+            }
             Debug.Log("Wrote a file to: " + path);
         }
 

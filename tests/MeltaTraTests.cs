@@ -39,6 +39,7 @@ namespace GarbeRio.Tests
         public class Throwing
         {
             public int Bad { get { throw new InvalidOperationException(); } }
+            public override string ToString() { throw new InvalidOperationException(); }
         }
 
         private class Component : JalririaBehaviour
@@ -115,6 +116,11 @@ namespace GarbeRio.Tests
             Assert.Contains( Path.GetFileNameWithoutExtension( file ), new[] { before, after } );
             Assert.Equal( "saved text", File.ReadAllText( file ) );
             Assert.Contains( "Wrote a file to: " + folder + "/", _out.ToString() );
+
+            // A failed write still closes the file, so it can be opened alone at once.
+            File.Delete( file );
+            Assert.Throws< InvalidOperationException >( () => MeltaTra.PrintToFile( new Throwing() ) );
+            File.Open( Assert.Single( Directory.GetFiles( folder ) ), FileMode.Open, FileAccess.ReadWrite, FileShare.None ).Dispose();
             Directory.Delete( folder, true );
         }
 
